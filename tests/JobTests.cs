@@ -169,10 +169,12 @@ public class JobTests
     {
         Begin();
         BikeController.instance.characterRagdoll.SetActive(true);
+        BikeController.instance.gameObject.SetActive(false);
         ui.OnGameOver();
         ui.OnRepos();
         Player.Frame();
         Assert.False(BikeController.instance.characterRagdoll.activeSelf);
+        Assert.True(BikeController.instance.gameObject.activeSelf);
         Assert.Equal(Xs(GameManager.instance.respawnPoint), Xs(BikeController.instance));
         Assert.True(Shown(ui.inGamePlayPanel) && !Shown(ui.gameOverPanel));
         Assert.Equal(1, Count("Sound: engine"));
@@ -282,6 +284,8 @@ public class JobTests
         Assert.True(ui.home.activeSelf && !ui.setting.activeSelf);
         Begin(clear: false);
         Assert.False(ui.soundOnButton.activeSelf);
+        ui.OnRepos();
+        Assert.Equal(0, Count("Sound:"));
         ui.OnSoundOnOff();
         Assert.Equal("ON", PlayerPrefs.GetString("SOUND"));
         Assert.True(ui.soundOnButton.activeSelf);
