@@ -37,7 +37,7 @@ public class UI2DSprite : MonoBehaviour
 // Grows its object to full scale over duration seconds once played.
 public class TweenScale : MonoBehaviour
 {
-    public float duration = 0.3f;
+    const float duration = 0.3f;
 
     public void Play() => enabled = true;
 
@@ -54,7 +54,7 @@ public class SpringPanel : MonoBehaviour
 {
     public static SpringPanel instance;
     public Vector3 target;
-    public float strength = 10f;
+    const float strength = 10f;
 
     void Awake() => instance = this;
 
