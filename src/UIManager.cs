@@ -195,11 +195,14 @@ public class UIManager : MonoBehaviour
 
         if (Input.GetKeyDown(KeyCode.Escape)) 
         {
+            // On level select (home panel slid away) or in settings, Escape only goes back.
+            bool backOnly = homePanel.transform.localPosition.x != 0f || setting.gameObject.activeSelf;
             if (inGamePlayPanel.gameObject.activeSelf) {
                 OnPause();
-                // flag stays false until FalseBooleanValue finishes. The pause-panel check below
-                // runs in this same Update and sees the panel already active, so without this the
-                // same Escape press would pause and then continue at once.
+                // flag is cleared here and stays false until FalseBooleanValue finishes. The
+                // pause-panel check below runs in this same Update and sees the panel already
+                // active, so without this the same Escape press would pause and then continue at once.
+                flag = false;
                 StartCoroutine("FalseBooleanValue");
             }
             if(levelPanel.alpha==1.0f)
@@ -221,8 +224,8 @@ public class UIManager : MonoBehaviour
             {
                 OnSettingBack();
             }
-            // Escape quits only from the scene at build index 0.
-            if (Application.loadedLevel < 1) {
+            // Escape quits only from the scene at build index 0, and not when it went back.
+            if (Application.loadedLevel < 1 && !backOnly) {
                 Application.Quit();
             }
             

@@ -149,6 +149,12 @@ public class JobTests
         Assert.True(Shown(ui.inGamePlayPanel) && !Shown(ui.pausePanel));
         Assert.Equal(1f, Time.timeScale);
         Assert.False(Player.Quit);
+
+        Player.Frame(KeyCode.Escape);
+        Scene.Wait(1.1);
+        ui.OnContinue();
+        Player.Frame(KeyCode.Escape);
+        Assert.True(Shown(ui.pausePanel) && !Shown(ui.inGamePlayPanel));
     }
 
     [Fact]
