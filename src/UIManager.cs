@@ -82,7 +82,7 @@ public class UIManager : MonoBehaviour
     DataStore ds;
     string data;
 
-    bool flag;
+    bool canContinueByEscape;
     public static bool isLeftOrRight;
 
     public int bikeCounter = 0;
@@ -199,11 +199,12 @@ public class UIManager : MonoBehaviour
             bool backOnly = homePanel.transform.localPosition.x != 0f || setting.gameObject.activeSelf;
             if (inGamePlayPanel.gameObject.activeSelf) {
                 OnPause();
-                // flag is cleared here and stays false until FalseBooleanValue finishes. The
-                // pause-panel check below runs in this same Update and sees the panel already
-                // active, so without this the same Escape press would pause and then continue at once.
-                flag = false;
-                StartCoroutine("FalseBooleanValue");
+                // canContinueByEscape is cleared here and stays false until AllowContinueByEscape
+                // finishes. The pause-panel check below runs in this same Update and sees the panel
+                // already active, so without this the same Escape press would pause and then
+                // continue at once.
+                canContinueByEscape = false;
+                StartCoroutine("AllowContinueByEscape");
             }
             if(levelPanel.alpha==1.0f)
             {
@@ -211,12 +212,12 @@ public class UIManager : MonoBehaviour
             }
             if(pausePanel.gameObject.activeSelf)
             {
-                if(flag==true)
+                if(canContinueByEscape==true)
 
                 {
 
                     OnContinue();
-                    flag=false;
+                    canContinueByEscape=false;
                 }
             }
 
@@ -280,11 +281,11 @@ public class UIManager : MonoBehaviour
         bikeSelectionPanel.gameObject.SetActive(true);
     }
 
-    IEnumerator FalseBooleanValue()
+    IEnumerator AllowContinueByEscape()
     {
         yield return new WaitForSeconds(0.000001f);
 
-        flag = true;
+        canContinueByEscape = true;
     }
 
     public void OnLevelSelect()
@@ -685,8 +686,8 @@ public class UIManager : MonoBehaviour
     public void OnPause()
     {
         // Time scale is set to a tiny value rather than zero. At 1e-6 scaled time, the 0.000001 s
-        // wait in FalseBooleanValue takes about one real second, so a pause cannot be undone by
-        // Escape during that second.
+        // wait in AllowContinueByEscape takes about one real second, so a pause cannot be undone
+        // by Escape during that second.
         Time.timeScale = 0.000001f;
         pausePanel.gameObject.SetActive(true);
 		inGamePlayPanel.gameObject.SetActive(false);
