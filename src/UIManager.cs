@@ -91,7 +91,7 @@ public class UIManager : MonoBehaviour
 
     public UISlider Temp;
 
-    private static int launchcaunt = 0;
+    private static int launchCount = 0;
 
 
     public Transform LINEButton;
@@ -159,7 +159,7 @@ public class UIManager : MonoBehaviour
         {
             // Being static, this survives scene loads but not an app restart. It only counts
             // starts with a network connection, outside the macOS editor.
-            launchcaunt++;
+            launchCount++;
         }
 
 
