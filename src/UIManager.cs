@@ -563,9 +563,7 @@ public class UIManager : MonoBehaviour
 
 	public void ShareTwitter(){
 		int score = BikeController.score;
-		string url = "https://play.google.com/store/apps/details?id=com.lanrovik.unitychanmt";
-
-		string text = "【Unity-Chan MotoTrial】ステージ " + UIManager.currentLevel + " を " + score + " 点でクリア！unityちゃんと駆け抜けよう！\n" + url;
+		string text = "【Unity-Chan MotoTrial】ステージ " + UIManager.currentLevel + " を " + score + " 点でクリア！unityちゃんと駆け抜けよう！\n" + GooglePlayURL;
 
 		UM_ShareUtility.TwitterShare (text, shareTexture);
 	}
@@ -574,7 +572,7 @@ public class UIManager : MonoBehaviour
 
 		int score = BikeController.score;
 
-		string text = "【Unity-Chan MotoTrial】ステージ " + UIManager.currentLevel + " を " + score + " 点でクリア！unityちゃんと駆け抜けよう！\n" + "https://play.google.com/store/apps/details?id=com.lanrovik.unitychanmt";
+		string text = "【Unity-Chan MotoTrial】ステージ " + UIManager.currentLevel + " を " + score + " 点でクリア！unityちゃんと駆け抜けよう！\n" + GooglePlayURL;
 		// The message is URL-escaped because it goes in the query string.
 		string url = "http://line.me/R/msg/text/?" + WWW.EscapeURL(text);
 
@@ -609,7 +607,7 @@ public class UIManager : MonoBehaviour
 
 	#region Feed Part
 
-	private string feedLink = "https://play.google.com/store/apps/details?id=com.lanrovik.unitychanmt";
+	private string feedLink = GooglePlayURL;
 	private string feedLinkName = string.Empty;
 	private string feedLinkDescription = string.Empty;
 	private string feedPicture = string.Empty;
@@ -620,16 +618,13 @@ public class UIManager : MonoBehaviour
 		
 		// If the user declines the login, nothing is posted.
 		if (FB.IsLoggedIn) {
-			int level = currentLevel;
 			int score = BikeController.score;
 
 			feedLinkName = "【Unity-Chan MotoTrial】";
 
 			feedLinkDescription = "ステージ " + currentLevel + " を " + score + " 点でクリア！unityちゃんと駆け抜けよう！";
 
-			string FeedLink = feedLink;
-
-			FB.Feed(string.Empty, FeedLink, feedLinkName,
+			FB.Feed(string.Empty, feedLink, feedLinkName,
 				string.Empty, feedLinkDescription, "http://media.example/share/header.png"
 				, string.Empty, string.Empty, string.Empty, string.Empty, feedProperties);
 		}
